@@ -1,0 +1,23 @@
+using System;
+using System.Windows;
+
+namespace sitemap_maker
+{
+    public partial class IntroWindow : Window
+    {
+        public IntroWindow()
+        {
+            InitializeComponent();
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            Application.Current.MainWindow.Show();
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}
