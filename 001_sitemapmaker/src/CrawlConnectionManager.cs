@@ -8,6 +8,8 @@ namespace sitemap_maker
         public static DateTime LastConnectionTimeForCrawl;
         public static bool CanWeSentRequestYet()
         {
+            // LastConnectionTimeForCrawl starts as DateTime.MinValue, so the first request passes
+            // after one 200 ms sleep. With the default delay of 0, any later time passes.
             do
             {
                 Thread.Sleep(200);

@@ -7,7 +7,6 @@ namespace sitemap_maker
 {
     public partial class CrawlSettings : MetroWindow
     {
-        public MainWindow _mainWindow;
         public CrawlSettings(MainWindow mainWindow)
         {
             InitializeComponent();

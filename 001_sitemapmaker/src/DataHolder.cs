@@ -1,5 +1,8 @@
 namespace sitemap_maker
 {
+    /// <summary>
+    /// Process-wide state shared by all checks.
+    /// </summary>
     public static class DataHolder
     {
         public static string SiteMapData = "";

@@ -1,6 +1,7 @@
 using HtmlAgilityPack;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
+using MahApps.Metro.IconPacks;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Media;
 
 namespace sitemap_maker
 {
@@ -19,10 +21,13 @@ namespace sitemap_maker
     {
         public CancellationTokenSource tokenSource2 = new CancellationTokenSource();
         public CancellationToken ct;
+        /// <summary>
+        /// A concurrent collection, so several crawl tasks can add to it.
+        /// </summary>
         public ConcurrentBag<string> URlsWeKnownAbout = new ConcurrentBag<string>();
 
-        public bool EndOfCheck;
-        public bool EndOfSecondaryCheck;
+        public bool EndOfCheck = false;
+        public bool EndOfSecondaryCheck = false;
 
         public bool LoadedMainWindow = true;
         public MainWindow()
@@ -61,20 +66,30 @@ namespace sitemap_maker
                 {
                     using (var client = new WebClient())
                     {
-                        // Any non-empty response counts as online. Only a thrown exception leads
-                        // to the dialog.
+                        // Any non-empty response counts as online and hides the no-connection
+                        // warning. Only a thrown exception leads to the warning and the dialog.
                         if (client.DownloadString("http://www.bing.com").Length > 0)
                         {
+                            Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                NoConnectionTextBlog.Visibility = Visibility.Hidden;
+                                NoConnectionIcon.Visibility = Visibility.Hidden;
+                            });
                             return;
                         }
                     }
                 }
                 catch (WebException)
                 {
-                    // The dialog has to be shown on the UI thread, so this is marshalled through
-                    // the dispatcher.
+                    // The warning and the dialog have to be shown on the UI thread, so this is
+                    // marshalled through the dispatcher.
                     Application.Current.Dispatcher.Invoke(() =>
                     {
+                        StatusIconConnection.Kind = PackIconBootstrapIconsKind.CloudSlashFill;
+                        StatusIconConnection.Foreground = Brushes.Red;
+                        NoConnectionTextBlog.Visibility = Visibility.Visible;
+                        NoConnectionIcon.Visibility = Visibility.Visible;
+
                         MetroWindow parentWindow = Application.Current.MainWindow as MetroWindow;
 
                         parentWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
@@ -87,6 +102,11 @@ namespace sitemap_maker
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
+                        StatusIconConnection.Kind = PackIconBootstrapIconsKind.CloudSlashFill;
+                        StatusIconConnection.Foreground = Brushes.Red;
+                        NoConnectionTextBlog.Visibility = Visibility.Visible;
+                        NoConnectionIcon.Visibility = Visibility.Visible;
+
                         MetroWindow parentWindow = Application.Current.MainWindow as MetroWindow;
 
                         parentWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
@@ -255,7 +275,6 @@ namespace sitemap_maker
                             Logger.AddToActivityLog("Checking " + urlToCheck.URLAddress + "....");
                             URLCheckResultObject URLCheckResult = checkerInstance.PerformCheckOnURL(urlToCheck, this);
 
-                            DataHolder.PagesCrawledCounter += 1;
                             if (URLCheckResult.NewListOFURLSToCheck != null)
                             {
                                 foreach (LinkObject link in URLCheckResult.NewListOFURLSToCheck)
@@ -495,7 +514,6 @@ namespace sitemap_maker
     }
     public partial class ShowErrors : MetroWindow
     {
-        public object _mainWindow;
         public ShowErrors(object mainWindow, List<string> ErrorsToShow)
         {
             InitializeComponent();
@@ -519,33 +537,6 @@ namespace sitemap_maker
         {
             this.Close();
         }
-    }
-
-    public class URLsToCheckObject
-    {
-        public string URLAddress;
-        public string Host;
-    }
-    public class LinkObject
-    {
-        public string sourceURL;
-        public string destinationURL;
-        public string anchorText;
-    }
-    public class UrlWithError
-    {
-        public string Type { get; set; }
-        public int URLID { get; set; }
-        public string URLAddress { get; set; }
-    }
-    public class URLCheckResultObject
-    {
-        public string Host;
-        public int URLID { get; set; }
-        public string URLAddress { get; set; }
-        public int Checkcounter;
-        public bool didErrorOccur;
-        public List<LinkObject> NewListOFURLSToCheck = new List<LinkObject>();
     }
 
 

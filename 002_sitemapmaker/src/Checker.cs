@@ -21,8 +21,8 @@ namespace sitemap_maker
         /// </summary>
         public URLCheckResultObject PerformCheckOnURL(URLsToCheckObject URL, MainWindow mainWindow)
         {
-            // Polls every 700 ms. The check only reads LastConnectionTimeForCrawl, so request
-            // spacing depends on wherever that field is set.
+            // CanWeSentRequestYet waits out the request delay in 200 ms steps and records this
+            // request's time in LastConnectionTimeForCrawl, so requests are spaced by the delay.
             while (!CrawlConnectionManager.CanWeSentRequestYet())
             {
                 System.Threading.Thread.Sleep(700);
@@ -147,7 +147,7 @@ namespace sitemap_maker
                 string scheme = ""; //this means url is realive, so we have a valid anchor, but it's the original domain back, so get the current domain (and scheme)
                 try
                 {
-                    host = new Uri(currentURL).Host; //"http://dd.test.net/sub-page#comment"Host:"dd.test.net"
+                    host = new Uri(currentURL).Authority; //"http://dd.test.net:8080/sub-page#comment"Authority:"dd.test.net:8080"
                     scheme = new Uri(currentURL).Scheme + "://";//"http://dd.test.net/sub-page#comment"Host:"http"
                 }
                 catch
@@ -369,18 +369,6 @@ namespace sitemap_maker
         }
     }
 
-    public class URLDownloadResult
-    {
-        public bool error;
-        public string html;
-        public string httpCode;
-        public string errorType;
-        public string details;
-        public double downloadTime;
-        public string directedTo;
-        public string URLBeforeRedirect;
-
-    }
     public static class StringExtensionRemoveTLD
     {
         //"www.example.de".RemoveTLDandAnySubdomains() = "example";
@@ -412,51 +400,5 @@ namespace sitemap_maker
     {
         public string URLAddress;
         public string Host;
-    }
-
-    public static class StringExtension
-    {
-        //GetLast("Hello, World! How tall are you?", 5) = " you?"
-        public static string GetLast(this string source, int tail_length)
-        {
-            // A tail length at or above the string length returns the whole string.
-            if (tail_length >= source.Length)
-                return source;
-            return source.Substring(source.Length - tail_length);
-        }
-    }
-
-    /// <summary>
-    /// Process-wide state shared by all checks.
-    /// </summary>
-    public static class DataHolder
-    {
-        public static string SiteMapData;
-
-        public static int PagesCrawledCounter;
-        public static int PagesCrawledWith4Errors;
-        public static int PagesCrawledWith5Errors;
-        public static int PagesCrawledWithConnectionErrors;
-        public static int NumberOfErrors;
-    }
-
-    public static class CrawlConnectionManager
-    {
-        public static DateTime LastConnectionTimeForCrawl;
-
-        public static bool CanWeSentRequestYet()
-        {
-
-            // LastConnectionTimeForCrawl starts as DateTime.MinValue, so the first request passes
-            // at once. With the default delay of 0, any later time passes.
-            if (DateTime.Now > LastConnectionTimeForCrawl.AddSeconds(Properties.Settings.Default.RequestDelayCount))
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
-        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -22,9 +23,9 @@ namespace sitemap_maker
                     MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
                     lock (LockGUI)
                     {
-                        mainWindow.ListOfURLSWithError.Add(UrlWithError);
+                        mainWindow.ResultsGrid.Items.Insert(0, UrlWithError);
                         // The grid view is rebuilt after each insert.
-                        mainWindow.Datagrid1.Items.Refresh();
+                        mainWindow.ResultsGrid.Items.Refresh();
                     }
 
                 });
@@ -44,7 +45,7 @@ namespace sitemap_maker
                     MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
                     lock (LockGUI)
                     {
-                        mainWindow.ExportCSVButton.IsEnabled = true;
+                        mainWindow.ExportSitemapButton.IsEnabled = true;
                     }
 
                 });
@@ -64,11 +65,19 @@ namespace sitemap_maker
                     MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
                     lock (LockGUI)
                     {
-                        mainWindow.TextBoxWebsite.IsEnabled = false;
-                        mainWindow.StartCrawlButton.IsEnabled = false;
-                        mainWindow.ExportCSVButton.IsEnabled = false;
-                        mainWindow.Datagrid1.IsEnabled = false;
+                        mainWindow.MainMenu.IsEnabled = false;
+                        mainWindow.WebsiteURLTextBox.IsEnabled = false;
+                        mainWindow.StartButton.IsEnabled = false;
+                        mainWindow.StopCheckButton.IsEnabled = true;
+                        mainWindow.ExportSitemapButton.IsEnabled = false;
+                        mainWindow.ResultsGrid.IsEnabled = false;
                         mainWindow.ErrorsCounterLabel.Visibility = Visibility.Visible;
+
+                        mainWindow.PagesCrawled.Content = "Pages crawled: 0";
+                        mainWindow.RunDuration.Content = "Run Duration: 0";
+
+                        Logger.LoggerOn = true;
+                        Logger.AddToActivityLog("Starting checks...");
                     }
 
                 });
@@ -79,7 +88,8 @@ namespace sitemap_maker
             }
         }
         /// <summary>
-        /// End of run: re-enables the inputs and shows the log panel and end logo.
+        /// End of run: re-enables the inputs and shows the log panel, with the activity log, and
+        /// the end logo. Export stays as it is: only EnableExportButton enables it.
         /// </summary>
         public static void EnableGUIForRun()
         {
@@ -90,13 +100,15 @@ namespace sitemap_maker
                     MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
                     lock (LockGUI)
                     {
-                        mainWindow.TextBoxWebsite.IsEnabled = true;
-                        mainWindow.StartCrawlButton.IsEnabled = true;
-                        mainWindow.ExportCSVButton.IsEnabled = true;
-                        mainWindow.Datagrid1.IsEnabled = true;
+                        mainWindow.MainMenu.IsEnabled = true;
+                        mainWindow.WebsiteURLTextBox.IsEnabled = true;
+                        mainWindow.StartButton.IsEnabled = true;
+                        mainWindow.StopCheckButton.IsEnabled = false;
+                        mainWindow.ResultsGrid.IsEnabled = true;
                         mainWindow.ErrorsCounterLabel.Visibility = Visibility.Hidden;
                         mainWindow.LabelLog.Visibility = Visibility.Visible;
                         mainWindow.EndLogo.Visibility = Visibility.Visible;
+                        mainWindow.MainTextLog.Text = string.Join(Environment.NewLine, Logger.ActivityLogList.Select(LogEntry => LogEntry.EventTime + " - " + LogEntry.EventMessage));
                         mainWindow.MainTextLog.Visibility = Visibility.Visible;
                     }
 

@@ -13,8 +13,8 @@ namespace sitemap_maker
         public static bool LoggerOn = true;
         /// <summary>
         /// Empty messages are skipped, so AddToActivityLog("") writes nothing. Others go to the
-        /// queue, to Logs.txt in the application folder, and to debug output, and any failure is
-        /// ignored.
+        /// "Current activity" label, to the queue, to Logs.txt in the application folder, and to
+        /// debug output, and any failure is ignored.
         /// </summary>
         public static void AddToActivityLog(string MessageToAddToLog)
         {
@@ -24,6 +24,14 @@ namespace sitemap_maker
                 {
                     try
                     {
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+                            if (mainWindow.ct.IsCancellationRequested) { return; }
+
+                            mainWindow.CurrentActionLabel.Content = "Current activity: " + MessageToAddToLog;
+                        }));
+
                         LoggerEntry LogEntry = new LoggerEntry();
                         LogEntry.EventMessage = MessageToAddToLog;
                         LogEntry.EventTime = DateTime.Now.ToString("HH:mm:ss");
@@ -47,12 +55,5 @@ namespace sitemap_maker
 
             }
         }
-    }
-
-
-    public class LoggerEntry
-    {
-        public string EventTime { get; set; }
-        public string EventMessage { get; set; }
     }
 }

@@ -19,52 +19,17 @@ namespace sitemap_maker
     /// </summary>
     public partial class MainWindow : MetroWindow
     {
-        public CancellationTokenSource tokenSource2;
-
-        public CancellationToken ct;
-        public bool EndOfCheck = false;
-        public bool EndOfSecondaryCheck = false;
-
         /// <summary>
-        /// A concurrent collection, so several crawl tasks can add to it.
+        /// Called by Checker for each page: shows the pages crawled so far and, in
+        /// ErrorsCounterLabel, how many failing pages the grid lists.
         /// </summary>
-        public ConcurrentBag<string> URlsWeKnownAbout = new ConcurrentBag<string>();
-
-        public bool LoadedMainWindow;
-
-        /// <summary>
-        /// Probes an endpoint that answers 204. Any other code or an exception shows the
-        /// no-connection warning. Send is synchronous and blocks the UI thread until it returns.
-        /// </summary>
-        public void CheckForInternetConnection()
+        public void UpdateCheckCounterOnFrontEnd()
         {
-            try
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                using (var httpClient = new HttpClient())
-                using (HttpResponseMessage response = httpClient.Send(new HttpRequestMessage(HttpMethod.Get, "https://www.google.com/generate_204")))
-                {
-                    if (response.StatusCode == System.Net.HttpStatusCode.NoContent)
-                    {
-                        NoConnectionTextBlog.Visibility = Visibility.Hidden;
-                        NoConnectionIcon.Visibility = Visibility.Hidden;
-                    }
-                    else
-                    {
-                        StatusIconConnection.Kind = PackIconBootstrapIconsKind.CloudSlashFill;
-                        StatusIconConnection.Foreground = Brushes.Red;
-                        NoConnectionTextBlog.Visibility = Visibility.Visible;
-                        NoConnectionIcon.Visibility = Visibility.Visible;
-                    }
-                }
-            }
-            catch
-            {
-                StatusIconConnection.Kind = PackIconBootstrapIconsKind.CloudSlashFill;
-                StatusIconConnection.Foreground = Brushes.Red;
-                NoConnectionTextBlog.Visibility = Visibility.Visible;
-                NoConnectionIcon.Visibility = Visibility.Visible;
-
-            }
+                PagesCrawled.Content = "Pages crawled: " + DataHolder.PagesCrawledCounter;
+                ErrorsCounterLabel.Content = "Pages with errors: " + ResultsGrid.Items.Count;
+            });
         }
     }
 }

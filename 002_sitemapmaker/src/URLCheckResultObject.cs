@@ -10,7 +10,7 @@ namespace sitemap_maker
         public int URLID { get; set; }
         public string URLAddress { get; set; }
         public string Host;
-        public List<LinkObject> NewListOFURLSToCheck;
+        public List<LinkObject> NewListOFURLSToCheck = new List<LinkObject>();
         public int Checkcounter;
         /// <summary>
         /// true for every outcome except a 200 response.
