@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -19,7 +20,8 @@ namespace sitemap_maker.Tests
 
             string home = "<a href=\"/about\">About</a> <a href=\"#top\">Top</a> <a href=\"mailto:info@test.com\">Mail</a>"
                 + " <a href=\"http://www.test.com/page\">Elsewhere</a> <a href=\"/guide.pdf\">Guide</a>"
-                + " <a href=\"" + site + "/contact.html\">Contact</a> <a href=\"/missing\">Missing</a> <a href=\"/fail\">Fail</a>";
+                + " <a href=\"" + site + "/contact.html\">Contact</a> <a href=\"/missing\">Missing</a> <a href=\"/fail\">Fail</a>"
+                + " <a href=\"team\">Team</a> <a href=\"http://www.test.com/share?u=" + site + "/about\">Share</a>";
 
             using (HttpListener listener = new HttpListener())
             {
@@ -56,9 +58,11 @@ namespace sitemap_maker.Tests
                 Assert.Equal(site + "/about", moved.directedTo);
 
                 // Relative links keep the port; the fragment gives the page itself; mail, off-site
-                // and non-HTML links are dropped.
-                Assert.Equal(new[] { site + "/about", site, site + "/contact.html", site + "/missing", site + "/fail" },
-                    checker.findInternalUrls(site + "/", page.html).Select(link => link.destinationURL));
+                // (even with this site in the query) and non-HTML links are dropped.
+                List<LinkObject> links = checker.findInternalUrls(site + "/", page.html);
+                Assert.Equal(new[] { site + "/about", site, site + "/contact.html", site + "/missing", site + "/fail", site + "/team" },
+                    links.Select(link => link.destinationURL));
+                Assert.Equal("About", links[0].anchorText);
             }
         }
 
@@ -69,6 +73,8 @@ namespace sitemap_maker.Tests
             Assert.Equal("http://www.test.com/sub-page", checker.makeSureLinkIsCrawlable("http://www.test.com/sub-page#comment", "#top", "www.test.com", "http://"));
             Assert.Equal("http://www.test.com/page.html#comment", checker.makeSureLinkIsCrawlable("http://www.test.com/page.html#comment", "#top", "www.test.com", "http://"));
             Assert.False(checker.isItAHtmlFile("not an address"));
+            Assert.Equal("example", "www.example.com".RemoveTLDandAnySubdomains());
+            Assert.Equal("example", "example.de".RemoveTLDandAnySubdomains());
         }
     }
 }

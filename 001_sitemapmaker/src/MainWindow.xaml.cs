@@ -251,12 +251,12 @@ namespace sitemap_maker
                                 try
                                 {
                                     // First() throws on an empty queue, and the catch treats that
-                                    // as an empty poll. The empty-poll count is never reset, so
-                                    // after 6 sleeps of 500 ms (about 3 seconds of empty polls in
-                                    // total over the worker's life) the next empty poll ends this
-                                    // worker.
+                                    // as an empty poll. The empty-poll count is reset on each take,
+                                    // so after 6 sleeps of 500 ms (about 3 seconds of empty polls
+                                    // in a row) the next empty poll ends this worker.
                                     urlToCheck = UrlsToCrawl.First();
                                     UrlsToCrawl.RemoveAt(0);
+                                    numberOtTImesEmptyAlreadyFound = 0;
                                 }
                                 catch
                                 {
@@ -288,11 +288,13 @@ namespace sitemap_maker
                                     // URlsWeKnownAbout serves both as the seen-set that stops a
                                     // page being queued twice and as the list that is written to
                                     // the sitemap on export.
-                                    if (!URlsWeKnownAbout.Contains(newURLToAdd))
+                                    // The check and the add are taken under one lock, so two
+                                    // workers can't both add the same page.
+                                    lock (UrlsToCrawl)
                                     {
-                                        URlsWeKnownAbout.Add(newURLToAdd);
-                                        lock (UrlsToCrawl)
+                                        if (!URlsWeKnownAbout.Contains(newURLToAdd))
                                         {
+                                            URlsWeKnownAbout.Add(newURLToAdd);
                                             UrlsToCrawl.Add(new URLsToCheckObject { URLAddress = newURLToAdd, Host = host });
                                         }
                                     }
@@ -507,7 +509,15 @@ namespace sitemap_maker
             {
                 // The file is written only when the user confirms the dialog. Cancelling leaves
                 // the disk untouched, but the log line below still runs.
-                File.WriteAllText(dlg.FileName, DataHolder.SiteMapData);
+                try
+                {
+                    File.WriteAllText(dlg.FileName, DataHolder.SiteMapData);
+                }
+                catch (Exception ex)
+                {
+                    new ShowErrors(this, new List<string> { ex.Message });
+                    return;
+                }
             }
             Logger.AddToActivityLog("Sitemap exported!");
         }

@@ -174,7 +174,7 @@ namespace sitemap_maker
                 {
                     // If either Substring goes out of range, the catch sets the anchor text to
                     // empty. Otherwise the text after the first ">" is kept.
-                    anchorText = html.Substring(link.Index + 9, html.IndexOf("</a>", link.Index) - link.Index);
+                    anchorText = html.Substring(link.Index + 9, html.IndexOf("</a>", link.Index) - link.Index - 9);
                     anchorText = anchorText.Substring(anchorText.IndexOf(">") + 1).Trim();
                 }
                 catch
@@ -258,11 +258,12 @@ namespace sitemap_maker
                 }
                 else
                 {
-                    // This is a substring test, so any link that contains the host text anywhere
-                    // passes.
-                    if (link.Contains(domain))
+                    // The link is read against the current page, so a relative link gives a full
+                    // address, and it passes only when its host is this site's.
+                    Uri linkUri = new Uri(new Uri(currentURL), link);
+                    if (linkUri.Authority == domain)
                     {
-                        return link;
+                        return linkUri.AbsoluteUri;
                     }
                     else
                     {
@@ -385,11 +386,11 @@ namespace sitemap_maker
             string noSubdomain = (isOnSameIndex ? source : source.Substring(indexOfFirstDot + 1));
             if(isOnSameIndex)
             {
-                noSubdomain = noSubdomain.Substring(0, noSubdomain.Length - 4);
+                noSubdomain = noSubdomain.Split('.')[0];
             }
             else
             {
-                noSubdomain = noSubdomain.Substring(0, noSubdomain.Length - 3);
+                noSubdomain = noSubdomain.Split('.')[0];
             }
 
             return noSubdomain;

@@ -38,10 +38,14 @@ namespace sitemap_maker
 
                         ActivityLogList.Add(LogEntry);
 
-                        // The file is reopened in append mode and closed for each message.
-                        StreamWriter sw = new StreamWriter((AppDomain.CurrentDomain.SetupInformation.ApplicationBase) + "Logs.txt", true);
-                        sw.WriteLine(LogEntry.EventTime + " - " + LogEntry.EventMessage);
-                        sw.Close();
+                        // The file is reopened in append mode and closed for each message, one
+                        // thread at a time.
+                        lock (ActivityLogList)
+                        {
+                            StreamWriter sw = new StreamWriter((AppDomain.CurrentDomain.SetupInformation.ApplicationBase) + "Logs.txt", true);
+                            sw.WriteLine(LogEntry.EventTime + " - " + LogEntry.EventMessage);
+                            sw.Close();
+                        }
                         Debug.WriteLine(LogEntry.EventTime + " - " + LogEntry.EventMessage);
                     }
                     catch (Exception ex)
