@@ -384,14 +384,7 @@ namespace sitemap_maker
                 isOnSameIndex = true;
 
             string noSubdomain = (isOnSameIndex ? source : source.Substring(indexOfFirstDot + 1));
-            if(isOnSameIndex)
-            {
-                noSubdomain = noSubdomain.Split('.')[0];
-            }
-            else
-            {
-                noSubdomain = noSubdomain.Split('.')[0];
-            }
+            noSubdomain = noSubdomain.Split('.')[0];
 
             return noSubdomain;
         }
