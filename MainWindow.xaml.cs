@@ -522,32 +522,6 @@ namespace sitemap_maker
             Logger.AddToActivityLog("Sitemap exported!");
         }
     }
-    public partial class ShowErrors : MetroWindow
-    {
-        public ShowErrors(object mainWindow, List<string> ErrorsToShow)
-        {
-            InitializeComponent();
-            // This assigns to the parameter, not to _mainWindow, so the caller's argument is
-            // replaced by the application's main window.
-            mainWindow = Application.Current.MainWindow as MainWindow;
-            ErrorToShowLabel.Text = string.Join(Environment.NewLine, ErrorsToShow);
-
-            try
-            {
-                Owner = Window.GetWindow((dynamic)mainWindow);
-                WindowStartupLocation = WindowStartupLocation.CenterOwner;
-                // ShowDialog blocks, so the constructor returns only after the user closes the
-                // error window.
-                this.ShowDialog();
-            }
-            catch { }
-        }
-
-        private void button_Click(object sender, RoutedEventArgs e)
-        {
-            this.Close();
-        }
-    }
 
 
 }

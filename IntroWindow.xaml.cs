@@ -3,6 +3,9 @@ using System.Windows;
 
 namespace sitemap_maker
 {
+    /// <summary>
+    /// Interaction logic for IntroWindow.xaml
+    /// </summary>
     public partial class IntroWindow : Window
     {
         public IntroWindow()

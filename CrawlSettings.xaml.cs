@@ -5,8 +5,16 @@ using System.Windows;
 
 namespace sitemap_maker
 {
+    /// <summary>
+    /// Interaction logic for CrawlSettings.xaml
+    /// </summary>
     public partial class CrawlSettings : MetroWindow
     {
+        /// <summary>
+        /// Set by the caller to the owning main window.
+        /// </summary>
+        public MainWindow _mainWindow;
+
         public CrawlSettings(MainWindow mainWindow)
         {
             InitializeComponent();
