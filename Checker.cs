@@ -51,7 +51,6 @@ namespace sitemap_maker
                 CheckResult.didErrorOccur = true;
                 UrlWithError UrlWithError = new UrlWithError();
                 UrlWithError.URLAddress = URL.URLAddress;
-                UrlWithError.URLAddress = URL.URLAddress;
                 UrlWithError.Type = "Connection-Error";
                 GUIManager.InsertURLntoDataGrid(UrlWithError);
                 DataHolder.PagesCrawledWithConnectionErrors = DataHolder.PagesCrawledWithConnectionErrors + 1;
@@ -69,7 +68,6 @@ namespace sitemap_maker
                 {
                     UrlWithError UrlWithError = new UrlWithError();
                     UrlWithError.URLAddress = URL.URLAddress;
-                    UrlWithError.URLAddress = URL.URLAddress;
                     UrlWithError.Type = "404";
                     GUIManager.InsertURLntoDataGrid(UrlWithError);
                     DataHolder.PagesCrawledWith4Errors = DataHolder.PagesCrawledWith4Errors + 1;
@@ -80,7 +78,6 @@ namespace sitemap_maker
                 {
                     UrlWithError UrlWithError = new UrlWithError();
                     UrlWithError.URLAddress = URL.URLAddress;
-                    UrlWithError.URLAddress = URL.URLAddress;
                     UrlWithError.Type = "Time-Out";
                     GUIManager.InsertURLntoDataGrid(UrlWithError);
                     CheckResult.didErrorOccur = true;
@@ -89,7 +86,6 @@ namespace sitemap_maker
                 else if (URLDownloadResult.httpCode == "500")
                 {
                     UrlWithError UrlWithError = new UrlWithError();
-                    UrlWithError.URLAddress = URL.URLAddress;
                     UrlWithError.URLAddress = URL.URLAddress;
                     UrlWithError.Type = "500";
                     GUIManager.InsertURLntoDataGrid(UrlWithError);
@@ -100,7 +96,6 @@ namespace sitemap_maker
                 else
                 {
                     UrlWithError UrlWithError = new UrlWithError();
-                    UrlWithError.URLAddress = URL.URLAddress;
                     UrlWithError.URLAddress = URL.URLAddress;
                     UrlWithError.Type = "Unknown-Error";
                     GUIManager.InsertURLntoDataGrid(UrlWithError);
