@@ -326,7 +326,7 @@ namespace sitemap_maker
                 // Each request is given a 10 second time-out.
                 Crawler.TimeOutTimerInSec = 10;
 
-                string html = Crawler.GetStringAndResponseStatusCodeAsync(websiteURL, out Status);
+                string html = Crawler.GetStringAndResponseStatusCode(websiteURL, out Status);
 
                 HttpStatusCode statusCode = Crawler._statusCode;
                 string errorString = Crawler._HTTPStatusString;

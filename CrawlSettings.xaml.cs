@@ -48,8 +48,8 @@ namespace sitemap_maker
 
             try
             {
-                int requestTaskDelayCount = int.Parse(ConcurrentRequestTasksTextbox.Text);
-                Properties.Settings.Default.ConcurrentRequestTaskCount = requestTaskDelayCount;
+                int concurrentRequestTaskCount = int.Parse(ConcurrentRequestTasksTextbox.Text);
+                Properties.Settings.Default.ConcurrentRequestTaskCount = concurrentRequestTaskCount;
                 Properties.Settings.Default.Save();
             }
             catch (Exception)

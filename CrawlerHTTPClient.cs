@@ -20,7 +20,7 @@ namespace sitemap_maker
         /// </summary>
         public string directedToPage;
 
-        public string GetStringAndResponseStatusCodeAsync(string url, out HttpStatusCode status)
+        public string GetStringAndResponseStatusCode(string url, out HttpStatusCode status)
         {
             using (HttpClientHandler handler = new HttpClientHandler { AllowAutoRedirect = AllowAutoRedirect })
             using (HttpClient client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(TimeOutTimerInSec) })
