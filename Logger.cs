@@ -24,13 +24,13 @@ namespace sitemap_maker
                 {
                     try
                     {
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(() =>
                         {
                             MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
                             if (mainWindow.ct.IsCancellationRequested) { return; }
 
                             mainWindow.CurrentActionLabel.Content = "Current activity: " + MessageToAddToLog;
-                        }));
+                        });
 
                         LoggerEntry LogEntry = new LoggerEntry();
                         LogEntry.EventMessage = MessageToAddToLog;
